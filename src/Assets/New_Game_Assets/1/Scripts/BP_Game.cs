@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Difficulty {
+    public static int colors;
+    public static int rows;
+    public static float speed;
+}
