@@ -27,7 +27,7 @@ public class BP_ExitActions : MonoBehaviour
 
 	public void No()
 	{
-		uiManager.state = BP_Singleton<BP_UIManager>.Instance.playground.activeInHierarchy ? BP_UIManager.UIState.Game : BP_UIManager.UIState.Main;
+		uiManager.state = BP_Singleton<BP_UIManager>.Instance.playground.activeInHierarchy ? BP_UIManager.UIState.Game : BP_UIManager.UIState.Menu;
 
 		if(NoEvent != null)
 			NoEvent();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EasyMobile;
 
 [System.Serializable]
 public class Spot {

@@ -13,10 +13,14 @@ public class BP_LostActions : MonoBehaviour
 
 		void OnEnable()
 		{
+				BP_Ads.VideoStartedEvent += HandleVideoStartedDelegate;
+				BP_Ads.VideoFinishedEvent += HandleVideoFinishedDelegate;
 				}
 
 		void OnDisable()
 		{
+				BP_Ads.VideoStartedEvent -= HandleVideoStartedDelegate;
+				BP_Ads.VideoFinishedEvent -= HandleVideoFinishedDelegate;
 				if (BP_UIManager.Instance != null)
 						BP_UIManager.Instance.CancelCountdownInvocation();
 		}

@@ -7,6 +7,7 @@ public class BP_MainMenuActions : MonoBehaviour
 		private const string devLink = "https://play.google.com/store/apps/developer?id=Example+Studio";
 
 		public GameObject removeAdsButton;
+		public GameObject shopPanel;
 
 		public static event Action StartTutorialEvent;
 		public static event Action MoreGamesEvent;
@@ -48,5 +49,12 @@ public class BP_MainMenuActions : MonoBehaviour
 				BP_PlayServices.Instance.LogIn();
 				if (GooglePlayEvent != null)
 						GooglePlayEvent();
+		}
+
+		public void Shop()
+		{
+				shopPanel.SetActive(true);
+				if (ShopEvent != null)
+						ShopEvent();
 		}
 }

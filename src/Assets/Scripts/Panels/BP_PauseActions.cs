@@ -28,6 +28,8 @@ public class BP_PauseActions : MonoBehaviour
 		public void QuitGame()
 		{	
 				BP_UIManager.Instance.state = BP_UIManager.UIState.Exit;
+				if (QuitEvent != null)
+						QuitEvent();
 		}
 
 		void Start()

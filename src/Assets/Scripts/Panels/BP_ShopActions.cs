@@ -22,6 +22,7 @@ public class BP_ShopActions : MonoBehaviour
 		public void Menu()
 		{
 				gameManager.State = BP_GameManager.GameState.Menu;
+				gameObject.SetActive(false);
 				if (MenuEvent != null)
 						MenuEvent();
 		}

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Soomla.Store;
-using UnityEngine.SocialPlatforms.GameCenter;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 
 public class BP_Events : MonoBehaviour {
 	void OnEnable(){

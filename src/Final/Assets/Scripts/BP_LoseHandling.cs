@@ -12,7 +12,6 @@ public class BP_LoseHandling : MonoBehaviour {
 	{
 		if(!entered){
 			SendLostEvent(other);
-			entered = true;
 		}
 	}
 
@@ -20,15 +19,15 @@ public class BP_LoseHandling : MonoBehaviour {
 	{
 		if(!entered){
 			SendLostEvent(other);
-			entered = true;
 		}
 	}
 
 	void SendLostEvent(Collider other){
-		if (other != BP_Singleton<BP_Cannon>.Instance.currentBall
-		    && other != BP_Singleton<BP_Cannon>.Instance.nextBall
-		    && other != BP_Singleton<BP_Cannon>.Instance.shotBall)
+		if (other.GetComponent<BP_Ball>() != BP_Singleton<BP_Cannon>.Instance.currentBall
+		    && other.GetComponent<BP_Ball>() != BP_Singleton<BP_Cannon>.Instance.nextBall
+		    && other.GetComponent<BP_Ball>() != BP_Singleton<BP_Cannon>.Instance.shotBall)
 		{
+			entered = true;
 			if (LostEvent != null) {
 				LostEvent();
 			} 
