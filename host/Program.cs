@@ -28,7 +28,7 @@ public static class Program
 		case "tap": Touch(w, true); Touch(w, false); break;
 		case "hold": Touch(w, true); break;
 		case "release": Touch(w, false); break;
-		case "click": Click(w[1], w.Length > 2 ? w[2] : null); Engine.Frame(); break;
+		case "click": Engine.Frame(); Click(w[1], w.Length > 2 ? w[2] : null); Engine.Frame(); break;
 		case "key": Input.keyDown = Enum.Parse<KeyCode>(w[1], true); Engine.Frame(); Input.keyDown = KeyCode.None; break;
 		case "wait": Wait(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
 		case "show": Console.Write(GameScene.Show()); break;
@@ -50,7 +50,7 @@ public static class Program
 		Engine.Frame();
 	}
 
-	// a UI button: the public method of the script on an active panel
+	// a UI button, pressed in one frame and let go in the next: the public method of the script on an active panel
 	static void Click(string button, string argument)
 	{
 		string[] name = button.Split('.');

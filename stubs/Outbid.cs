@@ -6,23 +6,12 @@ using UnityEngine;
 public static class Outbid
 {
 	public static bool videoAvailable = true;
-	static bool banner;
 
 	public static bool isInterstitalAvailable() { return true; }
 	public static bool isRewardedVideoAvailable() { return videoAvailable; }
 	public static void showInterstitial() { Debug.Log("Outbid: interstitial shown"); }
-
-	public static void showBanner()
-	{
-		if (!banner) Debug.Log("Outbid: banner shown");
-		banner = true;
-	}
-
-	public static void hideBanner()
-	{
-		if (banner) Debug.Log("Outbid: banner hidden");
-		banner = false;
-	}
+	public static void showBanner() { Debug.Log("Outbid: banner shown"); }
+	public static void hideBanner() { Debug.Log("Outbid: banner hidden"); }
 
 	public static void showRewardedVideo(Action started, Action<bool> finished)
 	{

@@ -76,7 +76,7 @@ public class BP_LostActions : MonoBehaviour
 						BP_Ads.Instance.ShowInterstitial();
 
 
-				if (BP_GameManager.Instance.Lives == 0) {
+				if (BP_GameManager.Instance.Lives == 1) {
 						BP_Storage.LastLife = DateTime.Now.ToString("M/dd/yyyy HH:mm:ss");
 						BP_GameManager.Instance.canUseLife = false;
 						BP_AudioManager.Instance.getHeart.Play();

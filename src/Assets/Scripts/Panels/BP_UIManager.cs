@@ -139,6 +139,7 @@ public class BP_UIManager : BP_Singleton<BP_UIManager>
 						Pause.SetActive(false);
 						GameOver.SetActive(false);
 						Lost.SetActive(false);
+						Exit.SetActive(false);
 
 						if (!BP_Grid.Instance.gameIsRunning)
 								StartCoroutine(ShowLevel());
