@@ -18,6 +18,7 @@ namespace Soomla.Store
 			set { pays = value; owned.Clear(); }
 		}
 
+		// kept with the device's saved data, so a wipe (key D) makes the next run restore again
 		public static bool TransactionsAlreadyRestored() { return PlayerPrefs.GetInt("soomla_restored") == 1; }
 
 		public static void RestoreTransactions()

@@ -103,6 +103,7 @@ public class JobTests : Play
 	[Fact]
 	public void J07_ABallOnTheLoseLineOpensLostAndTheCountdownEndsInGameOver()
 	{
+		BP_Storage.GamesPlayed = 2;
 		StartLevel();
 		Lose();
 		Assert.True(UI.Lost.activeInHierarchy);
@@ -113,6 +114,8 @@ public class JobTests : Play
 		Assert.Equal(State.GameOver, Game.State);
 		Assert.True(UI.GameOver.activeInHierarchy);
 		Assert.False(UI.Lost.activeInHierarchy || UI.playground.activeInHierarchy);
+		Assert.Equal(3, BP_Storage.GamesPlayed);
+		Assert.Contains("Analytics: GameUserType action=EngagedUser", Log);
 	}
 
 	[Fact]
