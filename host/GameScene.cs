@@ -51,6 +51,17 @@ public static class GameScene
 		return effect;
 	}
 
+	// a panel's button group, re-centred once ads are removed, holding the Remove Ads button that hides then
+	static GameObject RemoveAdsButton<TCentre>(string group, Transform panel, Vector3 position) where TCentre : MonoBehaviour, new()
+	{
+		GameObject buttons = Make(group, panel, true, true);
+		buttons.transform.localPosition = position;
+		buttons.AddComponent<TCentre>();
+		GameObject removeAds = Label("RemoveAds", buttons.transform, "Remove Ads").gameObject;
+		removeAds.AddComponent<BP_HideRemoveAds>();
+		return removeAds;
+	}
+
 	public static void Load()
 	{
 		panels.Clear();
@@ -120,11 +131,7 @@ public static class GameScene
 
 		ui.Menu = Panel("Menu", canvas, true);
 		BP_MainMenuActions menu = ui.Menu.AddComponent<BP_MainMenuActions>();
-		GameObject menuButtons = Make("MenuButtons", ui.Menu.transform, true, true);
-		menuButtons.transform.localPosition = new Vector3(-90, -126.8f);
-		menuButtons.AddComponent<BP_CenterObjectOnX>();
-		menu.removeAdsButton = Label("RemoveAds", menuButtons.transform, "Remove Ads").gameObject;
-		menu.removeAdsButton.AddComponent<BP_HideRemoveAds>();
+		menu.removeAdsButton = RemoveAdsButton<BP_CenterObjectOnX>("MenuButtons", ui.Menu.transform, new Vector3(-90, -126.8f));
 
 		ui.Tutorial = Panel("Tutorial", canvas);
 		ui.Tutorial.AddComponent<BP_TutorialActions>();
@@ -167,11 +174,7 @@ public static class GameScene
 		BP_GameOverActions over = ui.GameOver.AddComponent<BP_GameOverActions>();
 		ui.overScoreText = Label("FinalScore", ui.GameOver.transform, "0");
 		ui.beatOrNotText = Label("BeatOrNot", ui.GameOver.transform);
-		GameObject overButtons = Make("GameOverButtons", ui.GameOver.transform, true, true);
-		overButtons.transform.localPosition = new Vector3(0, 40);
-		overButtons.AddComponent<BP_CenterObjectOnY>();
-		over.removeAdsButton = Label("RemoveAds", overButtons.transform, "Remove Ads").gameObject;
-		over.removeAdsButton.AddComponent<BP_HideRemoveAds>();
+		over.removeAdsButton = RemoveAdsButton<BP_CenterObjectOnY>("GameOverButtons", ui.GameOver.transform, new Vector3(0, 40));
 
 		ui.Exit = Panel("Exit", canvas);
 		ui.Exit.AddComponent<BP_ExitActions>();
