@@ -196,6 +196,13 @@ public static class GameScene
 		return string.Format("({0:0}, {1:0})", v.x * Screen.width, v.y * Screen.height);
 	}
 
+	// SOOMLA's example scene: one object with the example script, whose Start opens the example store window
+	public static void LoadExample()
+	{
+		Make("Example", null).AddComponent<Soomla.Store.Example.Example>();
+		Engine.Load();
+	}
+
 	public static string Show()
 	{
 		StringBuilder s = new StringBuilder();

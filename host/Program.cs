@@ -1,4 +1,4 @@
-// The start: does Unity's part and no more. Builds and loads the scene, then plays it from commands on standard input.
+// The start: does Unity's part and no more. Builds and loads the scene (SOOMLA's example scene with `example`), then plays it from commands on standard input.
 using System;
 using System.Globalization;
 using System.Reflection;
@@ -7,9 +7,10 @@ using Object = UnityEngine.Object;
 
 public static class Program
 {
-	public static int Main()
+	public static int Main(string[] args)
 	{
-		GameScene.Load();
+		if (args.Length > 0 && args[0] == "example") GameScene.LoadExample();
+		else GameScene.Load();
 		string line;
 		while (!Application.quitRequested && (line = Console.ReadLine()) != null)
 		{

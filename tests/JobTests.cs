@@ -360,8 +360,7 @@ public class JobTests : Play
 	public void J21_TheSoomlaExampleOpensItsWindow()
 	{
 		Engine.Unload();
-		new GameObject("Example").AddComponent<Soomla.Store.Example.Example>();
-		Engine.Load();
+		GameScene.LoadExample();
 		Assert.Contains("SOOMLA: example store window opened", Log);
 	}
 }
