@@ -106,6 +106,8 @@ public class JobTests : Play
 		BP_Storage.GamesPlayed = 2;
 		StartLevel();
 		Lose();
+		Do("tap 600 500");
+		Assert.Equal(0, Cannon.transform.localEulerAngles.z);
 		Assert.True(UI.Lost.activeInHierarchy);
 		Do("wait 9.8");
 		Assert.Equal("TIMER: 1s", UI.countdown.text);

@@ -67,7 +67,7 @@ public class BP_Cannon : BP_Singleton<BP_Cannon> {
         if (BP_GameManager.g_state == BP_GameManager.GameState.Game) {//Do not allow touch outside the game start
             touchStartInGame = true;
         }
-        else { return; }
+        else { touchStartInGame = false; return; }
         rotateCannon = true;
     }
 
