@@ -141,18 +141,18 @@ public class BP_Ball : MonoBehaviour {
         if (ballState == BallState.Stationary) { return; }
         if (ballState == BallState.Falling) {//Turn off collider until ball is snaped
             col.enabled = false;
-            currentFallSpeed += BP_Singleton<BP_Constants>.Instance.ballFallSpeedMultiplier;
+            currentFallSpeed += BP_Constants.Instance.ballFallSpeedMultiplier;
             transform.Translate(new Vector3(0, Time.deltaTime * -currentFallSpeed));
         }
         else if (ballState == BallState.Moving) {
-            Vector3 moveVal = ballDirection * Time.deltaTime * BP_Singleton<BP_Constants>.Instance.cannonBallSpeed;
+            Vector3 moveVal = ballDirection * Time.deltaTime * BP_Constants.Instance.cannonBallSpeed;
             rayCastHit = Physics.RaycastAll(transform.position, ballDirection, Vector3.Distance(transform.position, transform.position + moveVal));
             if (rayCastHit.Length > 0) {
                 for (int i = 0; i < rayCastHit.Length; i++) {
                     if (rayCastHit[i].collider.gameObject.layer == BP_Constants.TopLayer) {
                         ballState = BallState.Stationary;
                         //Find the nearest grid spot based on this GameObject
-                        BP_Singleton<BP_Grid>.Instance.SnapBall(this, rayCastHit[i].point);
+                        BP_Grid.Instance.SnapBall(this, rayCastHit[i].point);
                         break;
                     }
                     else if (rayCastHit[i].collider.gameObject.layer == BP_Constants.WallLayer) {
@@ -161,7 +161,7 @@ public class BP_Ball : MonoBehaviour {
                         if (!CheckCollisions(rayCastHit[i].point, rayCastHit[i].point + new Vector3(-distVector.x, distVector.y))) {
                             if (wallState.Length >= 1) {
                                 ballState = BallState.Stationary;
-                                BP_Singleton<BP_Grid>.Instance.SnapBall(this, wallState[0].point);
+                                BP_Grid.Instance.SnapBall(this, wallState[0].point);
                             }
                             else {
                                 transform.position = rayCastHit[i].point + new Vector3(-distVector.x, distVector.y);
@@ -174,7 +174,7 @@ public class BP_Ball : MonoBehaviour {
                     else if (rayCastHit[i].collider.gameObject.layer == BP_Constants.BallLayer) {
                         if (!CheckCollisions(transform.position, rayCastHit[i].point)) {
                             ballState = BallState.Stationary;
-                            BP_Singleton<BP_Grid>.Instance.SnapBall(this, rayCastHit[i].point);
+                            BP_Grid.Instance.SnapBall(this, rayCastHit[i].point);
                         }
                         break;
                     }
@@ -190,23 +190,23 @@ public class BP_Ball : MonoBehaviour {
 
         //Put ball when it goes under -10 or above 20(this rule doesn't work if ball collide when going upwards)
         if (transform.position.y < -10) {
-            BP_Singleton<BP_Pool>.Instance.PutBall(this);
+            BP_Pool.Instance.PutBall(this);
         }
         else if (transform.position.y > 20) {
-            BP_Singleton<BP_Pool>.Instance.PutBall(this);
+            BP_Pool.Instance.PutBall(this);
             //enable cannon shooting because it returned out of bounds
-            BP_Singleton<BP_Cannon>.Instance.canShoot = true;
+            BP_Cannon.Instance.canShoot = true;
         }
     }
 
     private bool CheckCollisions(Vector3 startPoint, Vector3 endPoint) {
-        Vector3 distVector = (endPoint - startPoint)/(BP_Singleton<BP_Constants>.Instance.cannonBallSpeed/3);
-        for (int i = 0; i < BP_Singleton<BP_Constants>.Instance.cannonBallSpeed; i++) {
+        Vector3 distVector = (endPoint - startPoint)/(BP_Constants.Instance.cannonBallSpeed/3);
+        for (int i = 0; i < BP_Constants.Instance.cannonBallSpeed; i++) {
             colliders = Physics.OverlapSphere(startPoint + distVector * i, transform.localScale.x/2-0.15f, 1 << BP_Constants.BallLayer);
             for (int j = 0; j < colliders.Length; j++) {
                 if (colliders[j] != gameObject.GetComponent<Collider>() && colliders[j].transform.GetComponent<BP_Ball>().ballState == BallState.Stationary && ballState != BallState.Stationary) {
                     ballState = BallState.Stationary;
-                    BP_Singleton<BP_Grid>.Instance.SnapBall(this, startPoint + distVector * i);
+                    BP_Grid.Instance.SnapBall(this, startPoint + distVector * i);
                     return true;
                 }
             }

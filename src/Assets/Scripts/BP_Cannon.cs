@@ -56,10 +56,10 @@ public class BP_Cannon : BP_Singleton<BP_Cannon> {
     public void Init() {
         currentBallPosition = transform.position;
         nextBallPosition = transform.position - new Vector3(4.5665f,0.25f,0);
-        leftWallPos = BP_Singleton<BP_Grid>.Instance.leftWall.transform.position;
-        rightWallPos = BP_Singleton<BP_Grid>.Instance.rightWall.transform.position;
-        currentBall = BP_Singleton<BP_Pool>.Instance.GetBall();
-        nextBall = BP_Singleton<BP_Pool>.Instance.GetBall();
+        leftWallPos = BP_Grid.Instance.leftWall.transform.position;
+        rightWallPos = BP_Grid.Instance.rightWall.transform.position;
+        currentBall = BP_Pool.Instance.GetBall();
+        nextBall = BP_Pool.Instance.GetBall();
         canShoot = true;
     }
 
@@ -77,13 +77,13 @@ public class BP_Cannon : BP_Singleton<BP_Cannon> {
         if (gesture.GetTouchToWorldPoint(10.0f).x < leftWallPos.x || gesture.GetTouchToWorldPoint(10.0f).x > rightWallPos.x) { return; }//Only shoot if in wall boundaries
         float angle = CalculateCannonAngle(gesture);
         if (gesture.NormalizedPosition().x >= Camera.main.WorldToViewportPoint(transform.position).x) {
-            transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, Mathf.Clamp(angle, -BP_Singleton<BP_Constants>.Instance.cannonMaxAngle + 90, 90) - 90);
+            transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, Mathf.Clamp(angle, -BP_Constants.Instance.cannonMaxAngle + 90, 90) - 90);
         }
         else if(angle < 0) {
-            transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, BP_Singleton<BP_Constants>.Instance.cannonMaxAngle);
+            transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, BP_Constants.Instance.cannonMaxAngle);
         }
         else {
-            transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, Mathf.Clamp(angle, 90, BP_Singleton<BP_Constants>.Instance.cannonMaxAngle + 90) - 90);
+            transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, Mathf.Clamp(angle, 90, BP_Constants.Instance.cannonMaxAngle + 90) - 90);
         }
         if (canShoot && currentBall != null) {
             canShoot = false;
@@ -100,10 +100,10 @@ public class BP_Cannon : BP_Singleton<BP_Cannon> {
     }
 
     private void FireBall() {
-        BP_Singleton<BP_AudioManager>.Instance.releaseBall[Random.Range(0, BP_Singleton<BP_AudioManager>.Instance.releaseBall.Count)].Play();
-        BP_Singleton<BP_Grid>.Instance.gameIsRunning = true;
-        if (BP_Singleton<BP_UIManager>.Instance.touchAnywhereText.gameObject.activeInHierarchy) {
-            BP_Singleton<BP_UIManager>.Instance.touchAnywhereText.gameObject.SetActive(false);
+        BP_AudioManager.Instance.releaseBall[Random.Range(0, BP_AudioManager.Instance.releaseBall.Count)].Play();
+        BP_Grid.Instance.gameIsRunning = true;
+        if (BP_UIManager.Instance.touchAnywhereText.gameObject.activeInHierarchy) {
+            BP_UIManager.Instance.touchAnywhereText.gameObject.SetActive(false);
         }
         currentBall.ballDirection = Quaternion.Euler(new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, transform.localEulerAngles.z + 90)) * Vector3.right;
         currentBall.ballState = BP_Ball.BallState.Moving;
@@ -121,12 +121,12 @@ public class BP_Cannon : BP_Singleton<BP_Cannon> {
         }
         currentBall = nextBall;
         yield return new WaitForEndOfFrame();
-        nextBall = BP_Singleton<BP_Pool>.Instance.GetBall();
+        nextBall = BP_Pool.Instance.GetBall();
     }
     //Original Reload Code
     private void Reload() {
         currentBall = nextBall;
-        nextBall = BP_Singleton<BP_Pool>.Instance.GetBall();
+        nextBall = BP_Pool.Instance.GetBall();
     }
 
     public void ResetCannon() {
@@ -134,14 +134,14 @@ public class BP_Cannon : BP_Singleton<BP_Cannon> {
         transform.localEulerAngles = Vector3.zero;
         canShoot = false;
         if (shotBall) {
-            BP_Singleton<BP_Pool>.Instance.PutBall(shotBall);
+            BP_Pool.Instance.PutBall(shotBall);
             shotBall = null;
         }
         if (currentBall) {
-            BP_Singleton<BP_Pool>.Instance.PutBall(currentBall);
+            BP_Pool.Instance.PutBall(currentBall);
         }
         if (nextBall) {
-            BP_Singleton<BP_Pool>.Instance.PutBall(nextBall);
+            BP_Pool.Instance.PutBall(nextBall);
         }
         currentBall = null;
         nextBall = null;
@@ -152,13 +152,13 @@ public class BP_Cannon : BP_Singleton<BP_Cannon> {
             customGesture.position = Input.mousePosition;
             float angle = CalculateCannonAngle(customGesture);
             if (customGesture.NormalizedPosition().x >= Camera.main.WorldToViewportPoint(transform.position).x) {
-                transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, Mathf.Clamp(angle, -BP_Singleton<BP_Constants>.Instance.cannonMaxAngle + 90, 90) - 90);
+                transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, Mathf.Clamp(angle, -BP_Constants.Instance.cannonMaxAngle + 90, 90) - 90);
             }
             else if (angle < 0) {
-                transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, BP_Singleton<BP_Constants>.Instance.cannonMaxAngle);
+                transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, BP_Constants.Instance.cannonMaxAngle);
             }
             else {
-                transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, Mathf.Clamp(angle, 90, BP_Singleton<BP_Constants>.Instance.cannonMaxAngle + 90) - 90);
+                transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, Mathf.Clamp(angle, 90, BP_Constants.Instance.cannonMaxAngle + 90) - 90);
             }
         }
     }

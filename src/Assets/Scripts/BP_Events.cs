@@ -118,237 +118,237 @@ public class BP_Events : MonoBehaviour {
 	#region achievements events
 	void HandleYoureOnFireAchievementUnlocked ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Achievement", "Youreonfire");
+		BP_UnitedAnalytics.Instance.AddEvent("Achievement", "Youreonfire");
 	}
 
 	void HandleLoneSurvivorAchievementUnlocked ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Achievement", "LoneSurvivor");
+		BP_UnitedAnalytics.Instance.AddEvent("Achievement", "LoneSurvivor");
 	}
 
 	void HandleWelcomeBackAchievementUnlocked ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Achievement", "WelcomeBack");
+		BP_UnitedAnalytics.Instance.AddEvent("Achievement", "WelcomeBack");
 	}
 
 	void HandleMinorBoosterAchievementUnlocked ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Achievement", "MinorBooster");
+		BP_UnitedAnalytics.Instance.AddEvent("Achievement", "MinorBooster");
 	}
 
 	void HandleBustingAchievementUnlocked ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Achievement", "Busting");
+		BP_UnitedAnalytics.Instance.AddEvent("Achievement", "Busting");
 	}
 
 	void HandlePlayGamesLoginEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("PlayGames", "Login");
+		BP_UnitedAnalytics.Instance.AddEvent("PlayGames", "Login");
 	}
 	#endregion
 
 	#region ads events
 	void HandleBannerClickedEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Ads", "ClickBanner");
+		BP_UnitedAnalytics.Instance.AddEvent("Ads", "ClickBanner");
 	}
 
 	void HandleNoVideoAdsToShow ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Ads", "NoVideo");
+		BP_UnitedAnalytics.Instance.AddEvent("Ads", "NoVideo");
 	}
 
 	void HandleVideoViewedEvent (BP_Ads.AdType obj)
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Ads", "CompleteViewedVideo", obj.ToString());
+		BP_UnitedAnalytics.Instance.AddEvent("Ads", "CompleteViewedVideo", obj.ToString());
 	}
 
 	void HandleVideoShownEvent (BP_Ads.AdType obj)
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Ads", "ViewedVideo", obj.ToString());
+		BP_UnitedAnalytics.Instance.AddEvent("Ads", "ViewedVideo", obj.ToString());
 	}
 
 	void HandleInterstitialClickedEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Ads", "ClickInterstitial");
+		BP_UnitedAnalytics.Instance.AddEvent("Ads", "ClickInterstitial");
 	}
 
 	void HandleInterstitialShownEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Ads", "ShowInterstitial");
+		BP_UnitedAnalytics.Instance.AddEvent("Ads", "ShowInterstitial");
 	}
 	#endregion
 
 	#region Exit events
 	void HandleYesEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Exit", "Yes");
+		BP_UnitedAnalytics.Instance.AddEvent("Exit", "Yes");
 
 	}
 
 	void HandleNoEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Exit", "No");
+		BP_UnitedAnalytics.Instance.AddEvent("Exit", "No");
 	}
 	#endregion
 
 	#region Shop events
 	void HandleLivesEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Shop", "Lives");
+		BP_UnitedAnalytics.Instance.AddEvent("Shop", "Lives");
 	}
 
 	void HandleMenuEventShop ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Shop", "OpenShop");
+		BP_UnitedAnalytics.Instance.AddEvent("Shop", "OpenShop");
 	}
 	#endregion
 
 	#region GameOver events
 	void HandlePlayAgainEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("GameOver", "Replay");
+		BP_UnitedAnalytics.Instance.AddEvent("GameOver", "Replay");
 	}
 
 	void HandleRemoveAdsGameOver ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("IAP", "RemoveAdsClicked", "GameOver");
+		BP_UnitedAnalytics.Instance.AddEvent("IAP", "RemoveAdsClicked", "GameOver");
 	}
 	#endregion
 
 	#region GameLost events
 	void HandleVideoEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("GameLost", "WatchVideo");
+		BP_UnitedAnalytics.Instance.AddEvent("GameLost", "WatchVideo");
 	}
 
 	void HandleBuyEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("GameLost", "LivesPurchased");
+		BP_UnitedAnalytics.Instance.AddEvent("GameLost", "LivesPurchased");
 	}
 	#endregion
 
 	#region Pause events
 	void HandleQuitEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("GameLost", "Quit");
+		BP_UnitedAnalytics.Instance.AddEvent("GameLost", "Quit");
 	}
 
 	void HandleMenuEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Game", "BackToMenu");
+		BP_UnitedAnalytics.Instance.AddEvent("Game", "BackToMenu");
 	}
 
 	void HandleBackEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Game", "Resume");
+		BP_UnitedAnalytics.Instance.AddEvent("Game", "Resume");
 	}
 	#endregion
 
 	#region Game events
 	void HandlecolorBlindEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Game", "Colorblind");
+		BP_UnitedAnalytics.Instance.AddEvent("Game", "Colorblind");
 	}
 
 	void HandlePauseEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Game", "Pause");
+		BP_UnitedAnalytics.Instance.AddEvent("Game", "Pause");
 
 	}
 
 	void HandleMuteEvent (bool obj)
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Game", "MuteAudio", obj.ToString());
+		BP_UnitedAnalytics.Instance.AddEvent("Game", "MuteAudio", obj.ToString());
 	}
 
 	void HandleStartGameEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Game", "StartGame");
+		BP_UnitedAnalytics.Instance.AddEvent("Game", "StartGame");
 	}
 	#endregion
 
 	#region Main Menu events
 	void HandleShopEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Menu", "Shop");
+		BP_UnitedAnalytics.Instance.AddEvent("Menu", "Shop");
 	}
 
 	void HandleGooglePlayEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Menu", "GooglePlayGames");
+		BP_UnitedAnalytics.Instance.AddEvent("Menu", "GooglePlayGames");
 	}
 
 	void HandleRemoveAdsEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("IAP", "RemoveAdsClicked", "MainMenu");
+		BP_UnitedAnalytics.Instance.AddEvent("IAP", "RemoveAdsClicked", "MainMenu");
 	}
 
 	void HandleMoreGamesEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Menu", "MoreGames");
+		BP_UnitedAnalytics.Instance.AddEvent("Menu", "MoreGames");
 	}
 
 	void HandleStartTutorialEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Game", "Tutorial");
+		BP_UnitedAnalytics.Instance.AddEvent("Game", "Tutorial");
 	}
 	#endregion
 
 	#region User retention
 	void BP_UIManager_EngagedUserEvent (int obj)
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("RetentionUserType", "EngagedUser");
+		BP_UnitedAnalytics.Instance.AddEvent("RetentionUserType", "EngagedUser");
 	}
 
 	void BP_UIManager_SuperEngagedUserEvent (int obj)
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("RetentionUserType", "SuperEngagedUser");
+		BP_UnitedAnalytics.Instance.AddEvent("RetentionUserType", "SuperEngagedUser");
 	}
 
 	void BP_UIManager_ReturningUserEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("RetentionUserType", "ReturningUser");
+		BP_UnitedAnalytics.Instance.AddEvent("RetentionUserType", "ReturningUser");
 	}
 
 	void BP_UIManager_NewUserEvent ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("RetentionUserType", "NewUser");
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("GameUserType", "NewUser");
+		BP_UnitedAnalytics.Instance.AddEvent("RetentionUserType", "NewUser");
+		BP_UnitedAnalytics.Instance.AddEvent("GameUserType", "NewUser");
 	}
 
 	void BP_GameManager_OpenedFromNotification ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("RetentionUserType", "OpenedFromNotification");
+		BP_UnitedAnalytics.Instance.AddEvent("RetentionUserType", "OpenedFromNotification");
 	}
 
 	void BP_GameManager_EngagedUserPlayed30 ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("GameUserType", "SuperEngagedUser");
+		BP_UnitedAnalytics.Instance.AddEvent("GameUserType", "SuperEngagedUser");
 	}
 
 	void BP_GameManager_EngagedUserPlayed3 ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("GameUserType", "EngagedUser");
+		BP_UnitedAnalytics.Instance.AddEvent("GameUserType", "EngagedUser");
 	}
 	#endregion
 
 	#region IAP
 	void BP_GameManager_PayingUser ()
 	{
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("GameUserType", "PayingUser");
+		BP_UnitedAnalytics.Instance.AddEvent("GameUserType", "PayingUser");
 	}
 
 	void BP_IAP_BoughtIAPSuccessEvent ()
 	{
 		BP_GameManager_PayingUser();
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("IAP", "StarsPurchased");
+		BP_UnitedAnalytics.Instance.AddEvent("IAP", "StarsPurchased");
 	}
 
 	void BP_IAP_BoughtRemoveAdsSuccessEvent ()
 	{
 		BP_GameManager_PayingUser();
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("IAP", "RemoveAdsPurchased");
+		BP_UnitedAnalytics.Instance.AddEvent("IAP", "RemoveAdsPurchased");
 	}
 
 	#endregion

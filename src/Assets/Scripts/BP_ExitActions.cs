@@ -9,12 +9,12 @@ public class BP_ExitActions : MonoBehaviour
 
 	void OnEnable()
 	{
-		GetComponent<RectTransform>().localPosition = BP_Singleton<BP_UIManager>.Instance.playground.activeInHierarchy ? new Vector3(45, 0, 0) : Vector3.zero;
+		GetComponent<RectTransform>().localPosition = BP_UIManager.Instance.playground.activeInHierarchy ? new Vector3(45, 0, 0) : Vector3.zero;
 	}
 
 	void Start()
 	{
-		uiManager = BP_Singleton<BP_UIManager>.Instance;
+		uiManager = BP_UIManager.Instance;
 	}
 
 	public void Yes()
@@ -27,7 +27,7 @@ public class BP_ExitActions : MonoBehaviour
 
 	public void No()
 	{
-		uiManager.state = BP_Singleton<BP_UIManager>.Instance.playground.activeInHierarchy ? BP_UIManager.UIState.Game : BP_UIManager.UIState.Menu;
+		uiManager.state = BP_UIManager.Instance.playground.activeInHierarchy ? BP_UIManager.UIState.Game : BP_UIManager.UIState.Menu;
 
 		if(NoEvent != null)
 			NoEvent();

@@ -10,7 +10,7 @@ public class BP_GameActions : MonoBehaviour
 
 	void Start()
 	{
-		uiManager = BP_Singleton<BP_UIManager>.Instance;
+		uiManager = BP_UIManager.Instance;
 	}
 
 	public void ColorBlind()
@@ -29,13 +29,13 @@ public class BP_GameActions : MonoBehaviour
 
 	public void Mute()
 	{
-		if(BP_Singleton<BP_AudioManager>.Instance.GetVolume() > 0)
+		if(BP_AudioManager.Instance.GetVolume() > 0)
 		{
-			BP_Singleton<BP_AudioManager>.Instance.SetVolume(0);
+			BP_AudioManager.Instance.SetVolume(0);
 		}
 		else
 		{
-			BP_Singleton<BP_AudioManager>.Instance.RestoreVolume();
+			BP_AudioManager.Instance.RestoreVolume();
 		}
 
 		if(MuteEvent != null)
@@ -45,9 +45,9 @@ public class BP_GameActions : MonoBehaviour
 	public void Purchase()
 	{
 		//Pause game while in iap
-		BP_Singleton<BP_Grid>.Instance.gameIsRunning = false;
+		BP_Grid.Instance.gameIsRunning = false;
 		BP_IAP.BuyLives();
 
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("IAP", "StarsClicked", "Side");
+		BP_UnitedAnalytics.Instance.AddEvent("IAP", "StarsClicked", "Side");
 	}
 }

@@ -47,7 +47,7 @@ public class BP_GameManager : BP_Singleton<BP_GameManager>
 		set
 		{
 			_lives = value;
-			BP_Singleton<BP_UIManager>.Instance.SetGridLives(_lives);
+			BP_UIManager.Instance.SetGridLives(_lives);
 		}
 	}
 
@@ -56,7 +56,7 @@ public class BP_GameManager : BP_Singleton<BP_GameManager>
 	{
 		get
 		{
-			TimeSpan rechargeTime = BP_Singleton<BP_Constants>.Instance.kLIFE_RECHARGE_TIME;
+			TimeSpan rechargeTime = BP_Constants.Instance.kLIFE_RECHARGE_TIME;
 			if(canUseLife)
 				return rechargeTime;
 
@@ -86,7 +86,7 @@ public class BP_GameManager : BP_Singleton<BP_GameManager>
 
 	void Start()
 	{
-		Lives = BP_Singleton<BP_Constants>.Instance.startLives;
+		Lives = BP_Constants.Instance.startLives;
 	}
 
 	void HandleWonEvent()
@@ -102,21 +102,21 @@ public class BP_GameManager : BP_Singleton<BP_GameManager>
 
 	void SetState()
 	{
-		BP_UIManager uiManager = BP_Singleton<BP_UIManager>.Instance;
-		BP_Cannon cannon = BP_Singleton<BP_Cannon>.Instance;
+		BP_UIManager uiManager = BP_UIManager.Instance;
+		BP_Cannon cannon = BP_Cannon.Instance;
 
 		switch(g_state)
 		{
 		case GameState.Menu:
 			cannon.ResetCannon();
 			uiManager.state = BP_UIManager.UIState.Menu;
-			BP_Singleton<BP_Score>.Instance.ResetScore();
+			BP_Score.Instance.ResetScore();
 			break;
 		case GameState.Game:
 			uiManager.playground.SetActive(true);
 			BP_LoseHandling.entered = false;
-			BP_Singleton<BP_Grid>.Instance.ResetGrid();
-			BP_Singleton<BP_Grid>.Instance.BuildLevel(currentLevel);
+			BP_Grid.Instance.ResetGrid();
+			BP_Grid.Instance.BuildLevel(currentLevel);
 			cannon.ResetCannon();
 			cannon.Init();
 			uiManager.state = BP_UIManager.UIState.Game;
@@ -124,7 +124,7 @@ public class BP_GameManager : BP_Singleton<BP_GameManager>
 		case GameState.Lost:
 			cannon.ResetCannon();
 			uiManager.state = BP_UIManager.UIState.Lost;
-			if(BP_Singleton<BP_Ads>.Instance.NoVideoAvailable && NoVideoAdsToShow != null)
+			if(BP_Ads.Instance.NoVideoAvailable && NoVideoAdsToShow != null)
 				NoVideoAdsToShow();
 			break;
 		case GameState.GameOver:

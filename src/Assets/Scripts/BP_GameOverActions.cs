@@ -11,21 +11,21 @@ public class BP_GameOverActions : MonoBehaviour
 
 	void OnEnable()
 	{
-		gameManager = BP_Singleton<BP_GameManager>.Instance;
+		gameManager = BP_GameManager.Instance;
 
 		removeAdsButton.SetActive(BP_Storage.RemovedAds == 0);
 	}
 
 	public void PlayAgain()
 	{
-		if(BP_Storage.RemovedAds == 0 && BP_Singleton<BP_Constants>.Instance.version1)
+		if(BP_Storage.RemovedAds == 0 && BP_Constants.Instance.version1)
 		{
-			BP_Singleton<BP_Ads>.Instance.ShowInterstitial();
+			BP_Ads.Instance.ShowInterstitial();
 		}
 
 		//Reset Logic
 		gameManager.currentLevel = 1;
-		BP_Singleton<BP_Score>.Instance.ResetScore();
+		BP_Score.Instance.ResetScore();
 		gameManager.State = BP_GameManager.GameState.Game;
 
 		if(PlayAgainEvent != null)

@@ -61,7 +61,7 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 
 	void FixedUpdate()
 	{
-		if(BP_Singleton<BP_GameManager>.Instance.State != BP_GameManager.GameState.Game)
+		if(BP_GameManager.Instance.State != BP_GameManager.GameState.Game)
 			return;
 		
 		if(gameIsRunning)
@@ -100,16 +100,16 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 
 	void Start()
 	{
-		BP_Singleton<BP_UIManager>.Instance.playground.SetActive(true);
-		BP_Singleton<BP_Cannon>.Instance.transform.position = new Vector3(pointBetweenMargins/2, BP_Singleton<BP_Cannon>.Instance.transform.position.y, BP_Singleton<BP_Cannon>.Instance.transform.position.z);
-		BP_Singleton<BP_UIManager>.Instance.playground.SetActive(false);
+		BP_UIManager.Instance.playground.SetActive(true);
+		BP_Cannon.Instance.transform.position = new Vector3(pointBetweenMargins/2, BP_Cannon.Instance.transform.position.y, BP_Cannon.Instance.transform.position.z);
+		BP_UIManager.Instance.playground.SetActive(false);
 	}
 
 	public void BuildLevel(int currentLevel)
 	{
 		SetDifficulty(currentLevel);
 
-		BP_Singleton<BP_UnitedAnalytics>.Instance.AddEvent("Started", "Level" + currentLevel);
+		BP_UnitedAnalytics.Instance.AddEvent("Started", "Level" + currentLevel);
 
 		//Calculate How many rows are necessary to generate now
 		gridRows = Difficulty.rows;
@@ -143,7 +143,7 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 
 		gameWeight.transform.position = new Vector3(pointBetweenMargins/2, gwY);
 
-		BP_Singleton<BP_Cannon>.Instance.canShoot = true;
+		BP_Cannon.Instance.canShoot = true;
 	}
 
 	void SetDifficulty(int level)
@@ -181,7 +181,7 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 		{
 			for(int h = 0; h < spotsPerRow - i%2; h++)
 			{
-				BP_Ball ball = BP_Singleton<BP_Pool>.Instance.GetBall() as BP_Ball;
+				BP_Ball ball = BP_Pool.Instance.GetBall() as BP_Ball;
 
 				float x = xGridLimit + h*BallDimension + (i%2*BallDimension/2);
 				float y = yGridLimit + i*(BallDimension - distanceBetweenBallsYOffset);
@@ -242,12 +242,12 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 
 	public void SnapBall(BP_Ball ball, Vector3 position)
 	{
-		Physics.IgnoreCollision(BP_Singleton<BP_Cannon>.Instance.GetComponent<CapsuleCollider>(), BP_Singleton<BP_Cannon>.Instance.shotBall.GetComponent<SphereCollider>(), false);
+		Physics.IgnoreCollision(BP_Cannon.Instance.GetComponent<CapsuleCollider>(), BP_Cannon.Instance.shotBall.GetComponent<SphereCollider>(), false);
 		canCheckEndgame = false;
 
-		if(BP_Singleton<BP_Cannon>.Instance.shotBall == ball)
+		if(BP_Cannon.Instance.shotBall == ball)
 		{
-			BP_Singleton<BP_Cannon>.Instance.shotBall = null;
+			BP_Cannon.Instance.shotBall = null;
 		}
 
 		//Find correct spot
@@ -295,15 +295,15 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 		affectedBalls.Clear();
 		CalculateCollisions(ball);
 
-		if(currentBallCluster.Count >= BP_Singleton<BP_Constants>.Instance.ballGroupSize)
+		if(currentBallCluster.Count >= BP_Constants.Instance.ballGroupSize)
 		{
-			BP_Singleton<BP_AudioManager>.Instance.explosion.Play();
+			BP_AudioManager.Instance.explosion.Play();
 
 			for(int i = 0; i < currentBallCluster.Count; i++)
 			{
 				topBalls.Remove(currentBallCluster[i]);
 				spots.Find(x => x.ball == currentBallCluster[i]).ball = null;
-				BP_Singleton<BP_Pool>.Instance.PutBall(currentBallCluster[i]);
+				BP_Pool.Instance.PutBall(currentBallCluster[i]);
 			}
 			
 			for(int i = 0; i < affectedBalls.Count; i++)
@@ -328,29 +328,29 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 			}
 			
 			//Sum up score of Board Cleared
-			BP_Singleton<BP_Score>.Instance.Score += 
-				BP_Singleton<BP_Constants>.Instance.scoreGroup + 
-					(currentBallCluster.Count - BP_Singleton<BP_Constants>.Instance.ballGroupSize) * BP_Singleton<BP_Constants>.Instance.scoreExtraBall + 
-					fallingBalls.Count * BP_Singleton<BP_Constants>.Instance.scoreDrop;
+			BP_Score.Instance.Score += 
+				BP_Constants.Instance.scoreGroup + 
+					(currentBallCluster.Count - BP_Constants.Instance.ballGroupSize) * BP_Constants.Instance.scoreExtraBall + 
+					fallingBalls.Count * BP_Constants.Instance.scoreDrop;
 
 			//Check if won the game
 			if(topBalls.Count == 0 && currentEndRow.spotRowIndex+1 == gridRows)
 			{
 				gameIsRunning = false;
 
-				if(BP_Singleton<BP_Score>.Instance.shouldAnimateHighscore)
+				if(BP_Score.Instance.shouldAnimateHighscore)
 				{
-					BP_Singleton<BP_UIManager>.Instance.AnimateHighscore();
-					BP_Singleton<BP_Score>.Instance.shouldAnimateHighscore = false;
+					BP_UIManager.Instance.AnimateHighscore();
+					BP_Score.Instance.shouldAnimateHighscore = false;
 				}
 
 				List<Spot> endSpots = spots.FindAll(x => x.pos.y < gameWeight.transform.position.y && x.pos.y > -3.5f);
 
-				BP_Singleton<BP_AudioManager>.Instance.winGame.Play();
+				BP_AudioManager.Instance.winGame.Play();
 
 				StartCoroutine(StarScore(endSpots));
 
-				BP_Singleton<BP_Cannon>.Instance.canShoot = false;	
+				BP_Cannon.Instance.canShoot = false;	
 
 				//Show you win for a while
 				for(int i = 0; i < 12; i++)
@@ -363,13 +363,13 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 		}
 		else
 		{
-			BP_Singleton<BP_AudioManager>.Instance.hitBall.Play();
+			BP_AudioManager.Instance.hitBall.Play();
 		}
 		
 		//Enable back cannon shoot function
 		if(gameIsRunning)
 		{
-			BP_Singleton<BP_Cannon>.Instance.canShoot = true;
+			BP_Cannon.Instance.canShoot = true;
 		}
 
 		canCheckEndgame = true;
@@ -379,11 +379,11 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 	{
 		stars.Clear();
 		
-		BP_Singleton<BP_UIManager>.Instance.youWinText.gameObject.SetActive(true);
+		BP_UIManager.Instance.youWinText.gameObject.SetActive(true);
 		
 		for(int i = 0; i < endSpots.Count; i++)
 		{
-			GameObject star = BP_Singleton<BP_Pool>.Instance.GetStar();
+			GameObject star = BP_Pool.Instance.GetStar();
 			stars.Enqueue(star);
 			
 			star.transform.position = endSpots[i].pos;
@@ -391,7 +391,7 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 			
 			yield return null;
 
-			BP_Singleton<BP_Score>.Instance.Score += BP_Singleton<BP_Constants>.Instance.scoreStar;
+			BP_Score.Instance.Score += BP_Constants.Instance.scoreStar;
 		}
 	}
 
@@ -401,18 +401,18 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 		for(int i = 0; i < endSpots.Count; i++)
 		{
 			GameObject star = stars.Dequeue();			
-			BP_Singleton<BP_Pool>.Instance.PutStar(star);
+			BP_Pool.Instance.PutStar(star);
 			yield return null;
 		}
 		
-		BP_Singleton<BP_UIManager>.Instance.youWinText.gameObject.SetActive(false);
+		BP_UIManager.Instance.youWinText.gameObject.SetActive(false);
 
-		BP_Singleton<BP_GameManager>.Instance.GamesWon++;
+		BP_GameManager.Instance.GamesWon++;
 
-		if(BP_Storage.RemovedAds == 0 && !BP_Singleton<BP_Constants>.Instance.version1)
+		if(BP_Storage.RemovedAds == 0 && !BP_Constants.Instance.version1)
 		{
 			Debug.Log("### Calling interstitial");	
-			BP_Singleton<BP_Ads>.Instance.ShowInterstitial();
+			BP_Ads.Instance.ShowInterstitial();
 		}
 
 		if(WonEvent != null)
@@ -505,7 +505,7 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 		{
 			if(spots[i].ball != null)
 			{
-				BP_Singleton<BP_Pool>.Instance.PutBall(spots[i].ball);
+				BP_Pool.Instance.PutBall(spots[i].ball);
 			}
 		}
 	}

@@ -43,15 +43,15 @@ public static class BP_IAP
 		if(itemId == REMOVE_ADS_ID)
 		{
 			BP_Storage.RemovedAds = 1;
-			BP_Singleton<BP_Ads>.Instance.HideBanner();
+			BP_Ads.Instance.HideBanner();
 
 			if(BoughtRemoveAdsSuccessEvent != null)
 				BoughtRemoveAdsSuccessEvent();
 			return;
 		}
 
-		int stars = itemId == LIVES30_ID ? 30 : itemId == LIVES120_ID ? 120 : BP_Singleton<BP_Constants>.Instance.purchaseLives;
-		BP_Singleton<BP_GameManager>.Instance.Lives += stars;
+		int stars = itemId == LIVES30_ID ? 30 : itemId == LIVES120_ID ? 120 : BP_Constants.Instance.purchaseLives;
+		BP_GameManager.Instance.Lives += stars;
 
 		if(BoughtIAPSuccessEvent != null)
 			BoughtIAPSuccessEvent();

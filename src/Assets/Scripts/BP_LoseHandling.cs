@@ -23,15 +23,15 @@ public class BP_LoseHandling : MonoBehaviour {
 	}
 
 	void SendLostEvent(Collider other){
-		if (other.GetComponent<BP_Ball>() != BP_Singleton<BP_Cannon>.Instance.currentBall
-		    && other.GetComponent<BP_Ball>() != BP_Singleton<BP_Cannon>.Instance.nextBall
-		    && other.GetComponent<BP_Ball>() != BP_Singleton<BP_Cannon>.Instance.shotBall)
+		if (other.GetComponent<BP_Ball>() != BP_Cannon.Instance.currentBall
+		    && other.GetComponent<BP_Ball>() != BP_Cannon.Instance.nextBall
+		    && other.GetComponent<BP_Ball>() != BP_Cannon.Instance.shotBall)
 		{
 			entered = true;
 			if (LostEvent != null) {
 				LostEvent();
 			} 
-			BP_Singleton<BP_Grid>.Instance.gameIsRunning = false;
+			BP_Grid.Instance.gameIsRunning = false;
 		}
 	}
 }

@@ -16,7 +16,7 @@ public class BP_LoseScreenSwitch : MonoBehaviour {
 
 	void SwitchObjects()
 	{
-		Yes.SetActive(BP_Singleton<BP_GameManager>.Instance.Lives > 0);
+		Yes.SetActive(BP_GameManager.Instance.Lives > 0);
 		No.SetActive(!Yes.activeInHierarchy);
 	}
 }

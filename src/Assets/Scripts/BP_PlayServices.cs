@@ -25,7 +25,7 @@ public class BP_PlayServices : BP_Singleton<BP_PlayServices>
 		if(PlayGamesLoginEvent != null)
 			PlayGamesLoginEvent();
 
-		BP_Singleton<BP_UIManager>.Instance.state = BP_UIManager.UIState.PlayGames;
+		BP_UIManager.Instance.state = BP_UIManager.UIState.PlayGames;
 	}
 
 	public void PostScoreToLeaderboard(int score, string leaderboardId)

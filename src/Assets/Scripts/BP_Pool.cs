@@ -87,7 +87,7 @@ public class BP_Pool : BP_Singleton<BP_Pool>
 
 		pooledBalls.Add(_ball);
 
-		if(BP_Singleton<BP_UIManager>.Instance.state != BP_UIManager.UIState.Game)
+		if(BP_UIManager.Instance.state != BP_UIManager.UIState.Game)
 		{
 			return;
 		}
@@ -150,7 +150,7 @@ public class BP_Pool : BP_Singleton<BP_Pool>
 	BP_Ball InstantiateBall()
 	{
 		GameObject _GameObject = Instantiate(ballPrefab, new Vector3(0, 15, 0), Quaternion.identity) as GameObject;
-		_GameObject.transform.localScale = new Vector3(BP_Singleton<BP_Grid>.Instance.BallDimension, BP_Singleton<BP_Grid>.Instance.BallDimension, BP_Singleton<BP_Grid>.Instance.BallDimension);
+		_GameObject.transform.localScale = new Vector3(BP_Grid.Instance.BallDimension, BP_Grid.Instance.BallDimension, BP_Grid.Instance.BallDimension);
 		_GameObject.transform.parent = transform;
 
 		BP_Ball _ball = _GameObject.GetComponent<BP_Ball>();

@@ -16,19 +16,19 @@ public class BP_Score : BP_Singleton<BP_Score>
 		{
 			_score = value;
 
-			BP_Singleton<BP_UIManager>.Instance.scoreText.text = Score.ToString();
+			BP_UIManager.Instance.scoreText.text = Score.ToString();
 
-			BP_Singleton<BP_UIManager>.Instance.overScoreText.text = "" + Score;
+			BP_UIManager.Instance.overScoreText.text = "" + Score;
 
-			BP_Singleton<BP_UIManager>.Instance.beatOrNotText.text = "You Didn't Beat Your Highscore!";
+			BP_UIManager.Instance.beatOrNotText.text = "You Didn't Beat Your Highscore!";
 
 			if(BP_Storage.Score < Score)
 			{
-				BP_Singleton<BP_UIManager>.Instance.beatOrNotText.text = "New Highscore!";
+				BP_UIManager.Instance.beatOrNotText.text = "New Highscore!";
 
 				if(Social.localUser.authenticated)
 				{
-					BP_Singleton<BP_PlayServices>.Instance.PostScoreToLeaderboard(_score, "LEADERBOARD_ID");
+					BP_PlayServices.Instance.PostScoreToLeaderboard(_score, "LEADERBOARD_ID");
 				}
 				
 				BP_Storage.Score = Score;

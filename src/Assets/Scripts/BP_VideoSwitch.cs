@@ -17,11 +17,11 @@ public class BP_VideoSwitch : MonoBehaviour {
 		DateTime save;
 		if(!DateTime.TryParse(BP_Storage.LastVideo, out save))
 		{
-			save = DateTime.Now.Subtract(BP_Singleton<BP_Constants>.Instance.kLIFE_RECHARGE_TIME);
+			save = DateTime.Now.Subtract(BP_Constants.Instance.kLIFE_RECHARGE_TIME);
 		}
-		TimeSpan temp = save.Add(BP_Singleton<BP_Constants>.Instance.kLIFE_RECHARGE_TIME) - DateTime.Now;
+		TimeSpan temp = save.Add(BP_Constants.Instance.kLIFE_RECHARGE_TIME) - DateTime.Now;
 		bool shouldBeEnabled = temp.TotalSeconds <= 0;
-		bool noVideo = BP_Singleton<BP_Ads>.Instance.NoVideoAvailable;
+		bool noVideo = BP_Ads.Instance.NoVideoAvailable;
 		Debug.Log("VIDEOSWITCH | NoVideo =  "+noVideo);
 		shouldBeEnabled = true;
 		if(noVideo || !shouldBeEnabled) {
