@@ -95,7 +95,7 @@ public class BP_Ball : MonoBehaviour {
     }
 
     public void InitializeNeighbours() {
-        Collider[] initialNeighbours = Physics.OverlapSphere(transform.position, transform.localScale.x, 1 << 9);
+        Collider[] initialNeighbours = Physics.OverlapSphere(transform.position, transform.localScale.x, 1 << BP_Constants.BallLayer);
         for (int i = 0; i < initialNeighbours.Length; i++) {
             if (initialNeighbours[i] == GetComponent<Collider>()) {
                 continue;
@@ -112,19 +112,19 @@ public class BP_Ball : MonoBehaviour {
     private Color GetBallColor() {
         switch (color) {
             case BallColor.Red:
-                return (Color)ToColor(0xFF0000);
+                return ToColor(0xFF0000);
             case BallColor.Blue:
-                return (Color)ToColor(0x3366FF);
+                return ToColor(0x3366FF);
             case BallColor.Green:
-                return (Color)ToColor(0x00FF00);
+                return ToColor(0x00FF00);
             case BallColor.Yellow:
-                return (Color)ToColor(0xFFFF00);
+                return ToColor(0xFFFF00);
             case BallColor.Magenta:
-                return (Color)ToColor(0xFF00FF);
+                return ToColor(0xFF00FF);
             case BallColor.AquaBlue:
-                return (Color)ToColor(0x00FFFF);
+                return ToColor(0x00FFFF);
             case BallColor.DarkYellow:
-                return (Color)ToColor(0xFF9900);
+                return ToColor(0xFF9900);
             default:
                 return Color.gray;
         }
@@ -157,7 +157,7 @@ public class BP_Ball : MonoBehaviour {
                     }
                     else if (rayCastHit[i].collider.gameObject.layer == BP_Constants.WallLayer) {
                         Vector3 distVector = (moveVal + transform.position) - rayCastHit[i].point;
-                        RaycastHit[] wallState = Physics.RaycastAll(rayCastHit[i].point, new Vector3(-(ballDirection).x, (ballDirection).y), Vector3.Distance(rayCastHit[i].point, rayCastHit[i].point + new Vector3(-distVector.x, distVector.y)), 1 << BP_Constants.TopLayer);
+                        RaycastHit[] wallState = Physics.RaycastAll(rayCastHit[i].point, new Vector3(-ballDirection.x, ballDirection.y), Vector3.Distance(rayCastHit[i].point, rayCastHit[i].point + new Vector3(-distVector.x, distVector.y)), 1 << BP_Constants.TopLayer);
                         if (!CheckCollisions(rayCastHit[i].point, rayCastHit[i].point + new Vector3(-distVector.x, distVector.y))) {
                             if (wallState.Length >= 1) {
                                 ballState = BallState.Stationary;

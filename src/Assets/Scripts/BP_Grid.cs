@@ -139,9 +139,9 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 		}
 
 		//Get Game Weight in its place
-		float gwY = yGridLimit + (gridRows-1)*BallDimension + 0.425f + gridRows*(-distanceBetweenBallsYOffset) + (gameWeight.GetComponent<SpriteRenderer>().sprite.bounds.size.y/2)*gameWeight.transform.localScale.x;
+		float gameWeightY = yGridLimit + (gridRows-1)*BallDimension + 0.425f + gridRows*(-distanceBetweenBallsYOffset) + (gameWeight.GetComponent<SpriteRenderer>().sprite.bounds.size.y/2)*gameWeight.transform.localScale.x;
 
-		gameWeight.transform.position = new Vector3(pointBetweenMargins/2, gwY);
+		gameWeight.transform.position = new Vector3(pointBetweenMargins/2, gameWeightY);
 
 		BP_Cannon.Instance.canShoot = true;
 	}
@@ -181,13 +181,13 @@ public class BP_Grid : BP_Singleton<BP_Grid>
 		{
 			for(int h = 0; h < spotsPerRow - i%2; h++)
 			{
-				BP_Ball ball = BP_Pool.Instance.GetBall() as BP_Ball;
+				BP_Ball ball = BP_Pool.Instance.GetBall();
 
 				float x = xGridLimit + h*BallDimension + (i%2*BallDimension/2);
 				float y = yGridLimit + i*(BallDimension - distanceBetweenBallsYOffset);
 				
 				ball.transform.position = ExtendedVector(x, y);
-				Spot spot = new Spot(new Vector2(x, y), ball as BP_Ball, i);
+				Spot spot = new Spot(new Vector2(x, y), ball, i);
 				spots.Add(spot);
 
 				if(i == (end-1))

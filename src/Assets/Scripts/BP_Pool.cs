@@ -66,12 +66,12 @@ public class BP_Pool : BP_Singleton<BP_Pool>
 			FillExplosionsPool();
 		}
 		
-		GameObject _star = pooledExplosions[0];
-		pooledExplosions.Remove(_star);
+		GameObject _exp = pooledExplosions[0];
+		pooledExplosions.Remove(_exp);
 		
-		_star.SetActive(true);
+		_exp.SetActive(true);
 		
-		return _star;
+		return _exp;
 	}
 
 	public void PutBall(BP_Ball _ball)
@@ -124,7 +124,7 @@ public class BP_Pool : BP_Singleton<BP_Pool>
 	{
 		for(int i = 0; i < ballCount; i++)
 		{
-			BP_Ball _ball = InstantiateBall() as BP_Ball;
+			BP_Ball _ball = InstantiateBall();
 			pooledBalls.Add(_ball);
 		}
 	}
