@@ -6,11 +6,11 @@ using UnityEngine;
 using Xunit;
 using State = BP_GameManager.GameState;
 
-// One test a job of the game (DESIGN.md's table), played as a person would through the host.
+// One test a job of the game, played as a person would through the host.
 public class JobTests : Play
 {
 	[Fact]
-	public void J01_LoadShowsMenuCreatesDataCountsVisitBannerAndStarTimer()
+	public void LoadShowsMenuCreatesDataCountsVisitBannerAndStarTimer()
 	{
 		Assert.True(UI.Menu.activeInHierarchy);
 		Assert.False(UI.playground.activeInHierarchy);
@@ -26,7 +26,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J02_StartThenTutorialStartBuildsLevelOne()
+	public void StartThenTutorialStartBuildsLevelOne()
 	{
 		Do("click BP_MainMenuActions.StartGame");
 		Assert.True(UI.Tutorial.activeInHierarchy);
@@ -40,7 +40,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J03_TouchTurnsTheCannonReleaseFiresAndTheBallSnapsToAFreeSpot()
+	public void TouchTurnsTheCannonReleaseFiresAndTheBallSnapsToAFreeSpot()
 	{
 		StartLevel();
 		Paint(BP_Ball.BallColor.Red);
@@ -58,7 +58,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J04_ThreeOfAColourBurstScore100AndANewHighscoreIsSaved()
+	public void ThreeOfAColourBurstScore100AndANewHighscoreIsSaved()
 	{
 		StartLevel();
 		ShootPair();
@@ -70,7 +70,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J05_TheBoardComesDownAfterTheFirstShotAndNewRowsComeIn()
+	public void TheBoardComesDownAfterTheFirstShotAndNewRowsComeIn()
 	{
 		Do("click BP_MainMenuActions.StartGame");
 		Game.currentLevel = 3;
@@ -85,7 +85,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J06_ClearingTheBoardWinsStarsScoreAndTheNextLevelStarts()
+	public void ClearingTheBoardWinsStarsScoreAndTheNextLevelStarts()
 	{
 		StartLevel();
 		Paint(BP_Ball.BallColor.Red);
@@ -101,7 +101,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J07_ABallOnTheLoseLineOpensLostAndTheCountdownEndsInGameOver()
+	public void ABallOnTheLoseLineOpensLostAndTheCountdownEndsInGameOver()
 	{
 		BP_Storage.GamesPlayed = 2;
 		StartLevel();
@@ -121,7 +121,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J08_ContinueSpendsStarsTheLastStartsTheRechargeAndAStarComesBack()
+	public void ContinueSpendsStarsTheLastStartsTheRechargeAndAStarComesBack()
 	{
 		StartLevel();
 		for (int stars = 2; stars >= 0; stars--)
@@ -142,7 +142,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J09_GameOverShowsTheScoreAndPlayAgainStartsLevelOneAtZero()
+	public void GameOverShowsTheScoreAndPlayAgainStartsLevelOneAtZero()
 	{
 		StartLevel();
 		ShootPair();
@@ -160,7 +160,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J10_PauseStopsTheBoardBackResumesQuitOpensExitMenuLeaves()
+	public void PauseStopsTheBoardBackResumesQuitOpensExitMenuLeaves()
 	{
 		StartLevel();
 		Do("tap 360 700", "wait 0.5", "click BP_GameActions.Pause");
@@ -182,7 +182,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J11_ExitNoReturnsToTheMenuAndYesQuits()
+	public void ExitNoReturnsToTheMenuAndYesQuits()
 	{
 		Do("key Escape");
 		Assert.True(UI.Exit.activeInHierarchy);
@@ -194,7 +194,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J12_ColourBlindShowsColourNumbersAndIsKept()
+	public void ColourBlindShowsColourNumbersAndIsKept()
 	{
 		StartLevel();
 		Do("click BP_GameActions.ColorBlind");
@@ -209,7 +209,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J13_MuteSilencesShowsOffAndIsKept()
+	public void MuteSilencesShowsOffAndIsKept()
 	{
 		StartLevel();
 		Do("click BP_GameActions.Mute");
@@ -226,7 +226,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J14_UnpaidPurchasesChangeNothingPaidOnesDeliverAndTheFirstRunRestores()
+	public void UnpaidPurchasesChangeNothingPaidOnesDeliverAndTheFirstRunRestores()
 	{
 		StartLevel();
 		Do("click BP_GameActions.Purchase", "key Escape", "click BP_PauseActions.Menu", "click BP_MainMenuActions.RemoveAds");
@@ -248,7 +248,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J15_BannerOnMenuAndGameOverInterstitialsAndARewardedVideoOnTheLostScreen()
+	public void BannerOnMenuAndGameOverInterstitialsAndARewardedVideoOnTheLostScreen()
 	{
 		Do("wait 2.1");
 		Assert.Contains("banner shown", Log);
@@ -274,7 +274,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J16_GooglePlaySignsInAndANewHighscoreGoesToTheLeaderboard()
+	public void GooglePlaySignsInAndANewHighscoreGoesToTheLeaderboard()
 	{
 		Do("click BP_MainMenuActions.GooglePlay");
 		Assert.Contains("Analytics: PlayGames action=Login", Log);
@@ -286,7 +286,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J17_ButtonsAndGameEventsReachAnalytics()
+	public void ButtonsAndGameEventsReachAnalytics()
 	{
 		StartLevel();
 		Do("click BP_GameActions.ColorBlind", "click BP_GameActions.Mute", "click BP_GameActions.Pause", "click BP_PauseActions.Back");
@@ -299,7 +299,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J18_TheShopSellsStarsAndGoesBackToTheMenu()
+	public void TheShopSellsStarsAndGoesBackToTheMenu()
 	{
 		Do("click BP_MainMenuActions.Shop");
 		GameObject shop = UI.Menu.GetComponent<BP_MainMenuActions>().shopPanel;
@@ -314,7 +314,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J19_LostScreenSwitchesAndRemovedAdsHideButtonsAndRecentre()
+	public void LostScreenSwitchesAndRemovedAdsHideButtonsAndRecentre()
 	{
 		StartLevel();
 		Lose();
@@ -341,7 +341,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J20_SavedDataSurvivesARestartAndKeyDWipesIt()
+	public void SavedDataSurvivesARestartAndKeyDWipesIt()
 	{
 		Assert.Equal(new object[] { 1, 1f, 0, "30stars" }, new object[] { BP_Storage.FirstPlay, BP_Storage.Volume, BP_Storage.RemovedAds, BP_Storage.LastBuyStarsDealButton });
 		StartLevel();
@@ -359,7 +359,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J21_TheSoomlaExampleOpensItsWindow()
+	public void TheSoomlaExampleOpensItsWindow()
 	{
 		Engine.Unload();
 		GameScene.LoadExample();
