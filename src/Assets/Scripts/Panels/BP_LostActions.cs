@@ -67,7 +67,7 @@ public class BP_LostActions : MonoBehaviour
 				BP_Storage.LastVideo = DateTime.Now.ToString("M/dd/yyyy HH:mm:ss");
 
 				BP_UIManager.Instance.CancelCountdownInvocation();
-				BP_Ads.AdType adType = BP_Ads.Instance.ShowVideoAd();
+				BP_Ads.Instance.ShowVideoAd();
 		}
 
 		public void OnContinue()
